@@ -9,9 +9,9 @@ public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour {
 	private Vector3 dir;
 
 	void Start () {
-		// All three components are non-negative, so the normalised direction never points negative
-		// before axis masks it.
-		dir = new Vector3(Random.Range(0f,360f),Random.Range(0f,360f),Random.Range(0f,360f)).normalized;
+		// Each component is drawn around zero, so the normalised direction can point either way on
+		// each axis before axis masks it.
+		dir = new Vector3(Random.Range(-1f,1f),Random.Range(-1f,1f),Random.Range(-1f,1f)).normalized;
 		dir.Scale(axis);
 		dir += baseDir;
 	}

@@ -126,7 +126,7 @@ public class GameController : MonoBehaviour
         fireKey[1] = "right ctrl";
 
         fireKeyAlt = new string[n];
-        fireKeyAlt[0] = "g";
+        fireKeyAlt[0] = "f";
         fireKeyAlt[1] = "k";
 
         flag = new int[n];
@@ -216,7 +216,7 @@ public class GameController : MonoBehaviour
                 if (!src.isPlaying) {
                     src.loop = true;
                     src.clip = muse8bit;
-                    src.Stop();
+                    src.Play();
                 }
             }
 
@@ -426,7 +426,7 @@ public class GameController : MonoBehaviour
             Debug.Log("VR Device:" + XRSettings.loadedDeviceName);
 
         } else {
-            GameObject.Find("player+").GetComponent<VRControl>().enabled = false;
+            GameObject.Find("Player+").GetComponent<VRControl>().enabled = false;
             Debug.Log("VR Device:" + XRSettings.loadedDeviceName);
             XRRig.SetActive(false);
             XRSettings.LoadDeviceByName("");

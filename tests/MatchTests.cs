@@ -77,6 +77,7 @@ public class MatchTests
     public void MenuKeysSwitchBotsTheirLevelTheLengthTheSoundAndReset()
     {
         Game.Start();
+        var start = Game.Find("Player-").position;
         Game.Tap("1");
         Assert.Equal("Bot 7", Game.Text("VRTextPlayer0"));
         Game.Tap("2");
@@ -100,8 +101,7 @@ public class MatchTests
         Assert.True(music.isPlaying);
 
         Game.Play();
-        var start = Game.Find("Player-").position;
-        Arena.Run(60, "up");
+        Arena.Run(60);
         Assert.NotEqual(start, Game.Find("Player-").position);
         GameController.goalWidth[0] = 4f;
         Game.Tap("r");
