@@ -94,7 +94,6 @@ namespace UnityEngine
                     return new Vector3(Wrap(ex), Wrap(MathF.Atan2(-r.z, r.x)), 0f);
                 return new Vector3(Wrap(ex), Wrap(MathF.Atan2(f.x, f.z)), Wrap(MathF.Atan2(r.y, u.y)));
             }
-            set => this = Euler(value);
         }
 
         static float Wrap(float radians)
