@@ -50,7 +50,7 @@ public class EnergyField : MonoBehaviour
                 {
                     ball.AddForce(new Vector3(ball.position.x - transform.position.x, 0f, ball.position.z - transform.position.z).normalized * pushForce * Time.fixedDeltaTime);
                 }
-                rb.AddForce(transform.position - transform.forward * pushForce * 10);
+                rb.AddForce(-transform.forward * pushForce * 10);
                 GameController.shot[player] = false;
                 GameController.holdsBall[player] = 0;
                 GameController.ballInDistance[player] = 0;

@@ -43,10 +43,9 @@ public class FirstPersonController : MonoBehaviour
     void Update()
     {
         RaycastHit hit;
-        // Grounded compares the downward hit distance with 1.3 units; a human shot also stores
-        // this distance in heightOfJump.
-        Physics.Raycast(new Ray(transform.position, -transform.up), out hit, 5f, groundedMask);
-        if (hit.distance < 1.3f)
+        // Grounded needs a downward hit within 1.3 units; a human shot also stores the hit distance
+        // in heightOfJump.
+        if (Physics.Raycast(new Ray(transform.position, -transform.up), out hit, 5f, groundedMask) && hit.distance < 1.3f)
         {
             GameController.grounded[player] = true;
         }
