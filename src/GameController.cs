@@ -95,7 +95,7 @@ public class GameController : MonoBehaviour
         }
 
         src = GetComponent<AudioSource>();
-        state = 0;
+        state = INIT;
         restart = 0;
 
         int n = 2;
@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
     void Start()
     {
         sound = true;
-        state = 1;
+        state = MENU;
         timer = 2;
         gameTimer = gameTimerSet = 180f;
         timerGoal = 7;
@@ -264,7 +264,7 @@ public class GameController : MonoBehaviour
                 if (score == 0) {
                     gameTimer = 30;
                 } else {
-                    state = 6;
+                    state = END;
                     timer = 3;
                 }
             }
@@ -278,7 +278,7 @@ public class GameController : MonoBehaviour
                 timer -= Time.deltaTime;
             } else {
                 if (restart > 0) {
-                    state = 2;
+                    state = START;
                     timer = 2;
 
                 }
@@ -289,7 +289,7 @@ public class GameController : MonoBehaviour
             }
             if (timer < 0 && restart > 0) {
                 gameTimer = gameTimerSet;
-                state = 2;
+                state = START;
                 timer = 2;
                 score = 0;
             }
@@ -319,10 +319,10 @@ public class GameController : MonoBehaviour
         
         if (Input.GetKeyUp(KeyCode.R)){
             restart = 5;
-            goalHeight[0] = 0f;
-            goalHeight[1] = 0f;
-            goalWidth[0] = 6.5f;
-            goalWidth[1] = 6.5f;
+            goalHeight[0] = goalHeightSet;
+            goalHeight[1] = goalHeightSet;
+            goalWidth[0] = goalWidthSet;
+            goalWidth[1] = goalWidthSet;
         } else if (Input.GetKeyUp("m")){
             sound = !sound;
         } else if (Input.GetKeyUp("1")){
