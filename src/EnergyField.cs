@@ -38,13 +38,13 @@ public class EnergyField : MonoBehaviour
             if (GameController.shot[player] && GameController.distanceToBall[player].magnitude < 2)
             {
 
-                GameObject childField = (GameObject)Instantiate(electroPush.gameObject, transform.position + (transform.forward * forceAnchor) + transform.up, Quaternion.identity);
+                GameObject childField = Instantiate(electroPush.gameObject, transform.position + (transform.forward * forceAnchor) + transform.up, Quaternion.identity);
                 childField.transform.parent = transform;
                 if (GameController.isBot[player])
                 {
                     // Bots shoot along their facing. Humans shoot horizontally away from the car's
                     // centre, with y zeroed.
-                    ball.AddForce((transform.forward) * pushForce * Time.fixedDeltaTime);
+                    ball.AddForce(transform.forward * pushForce * Time.fixedDeltaTime);
                 }
                 else
                 {
@@ -72,7 +72,7 @@ public class EnergyField : MonoBehaviour
                     src.clip = dribble;
                     src.Play();
                 }
-                ball.AddForce((rb.velocity) * (0.2f));
+                ball.AddForce(rb.velocity * 0.2f);
                 GameController.holdsBall[player] = 0;
                 GameController.ballInDistance[player] = 0;
             }

@@ -128,10 +128,10 @@ public class FirstPersonController : MonoBehaviour
                 if (Mathf.Abs(rb.velocity.magnitude) > 0)
                 {
                     // Pitch reaches 1 at 20 units/s and never drops below 0.01.
-                    srcDrive.pitch = Mathf.Clamp((Mathf.Abs(rb.velocity.magnitude * 0.05f)), 0.01f, 1f);
+                    srcDrive.pitch = Mathf.Clamp(Mathf.Abs(rb.velocity.magnitude * 0.05f), 0.01f, 1f);
                 }
 
-                if (inputX != 0 || (inputY != 0))
+                if (inputX != 0 || inputY != 0)
                 {
                     if (!srcDrive.isPlaying)
                     {
@@ -207,7 +207,7 @@ public class FirstPersonController : MonoBehaviour
             }
             // Jump returns to the menu, resetting score and the game timer, whereas fire only
             // restarts.
-            if (GameController.timer < 0 && (Input.GetButtonDown(GameController.jump[player])))
+            if (GameController.timer < 0 && Input.GetButtonDown(GameController.jump[player]))
             {
                 GameController.state = GameController.MENU;
                 GameController.score = 0;
@@ -279,7 +279,7 @@ public class FirstPersonController : MonoBehaviour
                 {
 
                     inputY = 1;
-                    if (diffZ < 90 && diffX < GameController.goalWidth[otherPlayer] - 0 && UnityEngine.Random.Range(0, 10) < 5)
+                    if (diffZ < 90 && diffX < GameController.goalWidth[otherPlayer] && UnityEngine.Random.Range(0, 10) < 5)
                     {
                         if (GameController.goalHeight[otherPlayer] > 1.7f)
                         {
@@ -292,7 +292,7 @@ public class FirstPersonController : MonoBehaviour
                 else
                 {
                     inputY = -1;
-                    if (diffZ < 90 && diffX < GameController.goalWidth[otherPlayer] - 0)
+                    if (diffZ < 90 && diffX < GameController.goalWidth[otherPlayer])
                     {
                         if (UnityEngine.Random.Range(0, 10) < 7)
                         {

@@ -150,13 +150,13 @@ public class GameController : MonoBehaviour
         grounded = new bool[n];
 
         VRScore = new TextMesh[n];
-        VRScore[0] = GameObject.Find("VRScore" + 0.ToString()).GetComponent<TextMesh>();
-        VRScore[1] = GameObject.Find("VRScore" + 1.ToString()).GetComponent<TextMesh>();
+        VRScore[0] = GameObject.Find("VRScore0").GetComponent<TextMesh>();
+        VRScore[1] = GameObject.Find("VRScore1").GetComponent<TextMesh>();
         VRScore[0].text = VRScore[1].text = "0";
 
         VRTextPlayer = new TextMesh[n];
-        VRTextPlayer[0] = GameObject.Find("VRTextPlayer" + 0.ToString()).GetComponent<TextMesh>();
-        VRTextPlayer[1] = GameObject.Find("VRTextPlayer" + 1.ToString()).GetComponent<TextMesh>();
+        VRTextPlayer[0] = GameObject.Find("VRTextPlayer0").GetComponent<TextMesh>();
+        VRTextPlayer[1] = GameObject.Find("VRTextPlayer1").GetComponent<TextMesh>();
         VRTime = GameObject.Find("VRTime").GetComponent<TextMesh>();
 
         ps = new ParticleSystem[3];

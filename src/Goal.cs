@@ -87,7 +87,7 @@ public class Goal : MonoBehaviour
                         src.Play();
                     }
 
-                    var particles = Instantiate(goalHit, ball.position, Quaternion.identity) as ParticleSystem;
+                    var particles = Instantiate(goalHit, ball.position, Quaternion.identity);
                     particles.transform.parent = transform;
                     GameController.state = GameController.GOAL;
                     GameController.timer = GameController.timerGoal;
