@@ -44,8 +44,8 @@ public class Ball : MonoBehaviour
             // The ball may travel 2 units past arenaHh before it rebounds.
             if (transform.position.z > GameController.arenaHh + rayDistance)
             {
-                // Snaps back to the last in-bounds position from line 265, then flips only the z
-                // component.
+                // Snaps back to the last in-bounds position, recorded in the last else below, then
+                // flips only the z component.
                 transform.position = bounds;
                 Instantiate(electroBound, transform.position, Quaternion.identity);
                 if (GameController.sound)

@@ -29,7 +29,7 @@ public class EnergyField : MonoBehaviour
     private void FixedUpdate()
     {
         // Offset from the ball to an anchor 3 units ahead and 1 up. It is shared through
-        // GameController and also drives the pull on line 373.
+        // GameController and also drives the pull below.
         GameController.distanceToBall[player] = (transform.position + (transform.forward * forceAnchor) + transform.up) - ball.transform.position;
 
         // The field acts within 3 units, but a shot needs the ball within 2.
